@@ -91,7 +91,7 @@ public class CRankTitle : MonoBehaviour
 
     public void reconnect()
     {
-        network_manager.connect();
+        network_manager.connectRankServer();
     }
     
     

@@ -312,7 +312,7 @@ public class MyPlayer : NetworkObj
             }
         }
 
-        FreeNet.CPacket msg = FreeNet.CPacket.create((short)Types.PROTOCOL.SETHP_RIGHT_REQ);
+        FreeNet.CPacket msg = FreeNet.CPacket.create((short)LineCrushGameServer.PROTOCOL.SETHP_RIGHT_REQ);
         msg.push(AtkSnlist.Count);
         for (int i = 0; i < AtkSnlist.Count; i++)
         {
