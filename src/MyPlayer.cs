@@ -173,7 +173,7 @@ public class MyPlayer : NetworkObj
         {
             m_Exp += Mathf.RoundToInt(Exp * 0.5f);
         }
-        if (SecurityPlayerPrefs.GetInt("apExpEx", 0) == 1)
+        if (Exp > 0 && SecurityPlayerPrefs.GetInt("apExpEx", 0) == 1)
         {
             m_Exp += Mathf.RoundToInt(Exp * 0.5f);
             SecurityPlayerPrefs.SetInt("apExpEx", 0);
