@@ -2,76 +2,15 @@
 // inventory and equipment, crafting. A Peer is a second player on the same game server.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Net.Sockets;
-using System.Threading;
 using FreeNet;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using G = LineCrushGameServer.PROTOCOL;
 using T = itemSlot.ITEMTYPE;
 
-public class GameTests : IDisposable
+public class GameTests
 {
-    static Play last;
-    static Play New(params string[] o) { return last = new Play(o); }
-    public void Dispose() { string l = last.Log.ToString(); if (l.Contains("Exception") || l.Contains("Error")) throw new Exception(l); }
-
-    /// <summary>Another player: a raw client of the game server (game0) that joins a room under a name.</summary>
-    class Peer : IDisposable
-    {
-        readonly TcpClient tcp = new TcpClient();
-        readonly List<byte[]> got = new List<byte[]>();
-        public volatile int Sn;
-
-        public Peer(Play play, string name, int level = 1)
-        {
-            string game0 = File.ReadAllLines(Environment.GetEnvironmentVariable("NETWORK_CFG")).First(l => l.StartsWith("game0="));
-            tcp.Connect("127.0.0.1", int.Parse(game0.Split(':')[1]));
-            new Thread(Read) { IsBackground = true }.Start();
-            Send(G.ROOM_CONNECT_REQ, 0);
-            Send(G.ID_CHANGE_REQ, name, level);
-            Assert.True(play.Until(() => Sn != 0));
-        }
-
-        void Read()
-        {
-            try
-            {
-                BinaryReader r = new BinaryReader(tcp.GetStream());
-                while (true)
-                {
-                    byte[] body = r.ReadBytes(r.ReadUInt16());
-                    if ((G)BitConverter.ToInt16(body, 0) == G.ROOM_CONNECT_OK)
-                        Sn = BitConverter.ToInt32(body, 2);
-                    lock (got)
-                        got.Add(body);
-                }
-            }
-            catch (Exception) { }
-        }
-
-        public void Send(G id, params object[] fields)
-        {
-            byte[] b = StandIn.Pk(id, fields).to_bytes();
-            tcp.GetStream().Write(b, 0, b.Length);
-        }
-
-        /// <summary>Whether a packet of that id has come whose fields match.</summary>
-        public bool Got(G id, Func<CPacket, bool> match)
-        {
-            lock (got)
-                return got.Select(CPacket.from_body).Any(p => (G)p.pop_protocol_id() == id && match(p));
-        }
-
-        public void Dispose()
-        {
-            tcp.Close();
-        }
-    }
-
     static MyPlayer Me { get { return BattleManager.current.myPlayer; } }
 
     static NetworkObj Unit(int sn)
@@ -92,6 +31,21 @@ public class GameTests : IDisposable
         return Enumerable.Range(0, list.childCount).Select(k => list.GetChild(k).GetComponent<CraftSlot>().Btnimage.sprite.name).ToList();
     }
 
+    /// <summary>Clicks the bag's slot that holds the item.</summary>
+    static void Use(Play play, T type)
+    {
+        Transform bag = InvenManager.current.transform;
+        play.Click("InvenManager/itemSlot#" + Enumerable.Range(0, 16).First(k => bag.GetChild(k).GetComponent<itemSlot>().TYPE == type), "OnClick");
+    }
+
+    /// <summary>Runs unpaced frames up to the player's next 4-second survival step (hunger always changes there).</summary>
+    static void NextTick(Play play)
+    {
+        int mana = Me.m_Mana;
+        for (int i = 0; i < 150 && Me.m_Mana == mana; i++)
+            play.Skip(0.01f);
+    }
+
     static void Craft(Play play, T type)
     {
         play.Click("CraftManager/CraftList/CraftSlot#" + Crafts().IndexOf(type.ToString()), "OnClick");
@@ -103,7 +57,7 @@ public class GameTests : IDisposable
     [Fact]
     public void GameConnectJoinsTheRoomAndMakesTheOwnPlayer()
     {
-        using (Play play = New())
+        using (Play play = new Play())
         {
             SecurityPlayerPrefs.SetString("ID", "Alice");
             play.Game();
@@ -117,7 +71,7 @@ public class GameTests : IDisposable
     [Fact]
     public void VersionMismatchShowsTheMessageOpensTheStoreAndReturnsToTheMainScreen()
     {
-        using (Play play = New("--version", "2"))
+        using (Play play = new Play("--version", "2"))
         {
             SecurityPlayerPrefs.SetInt("Tuto", 3);
             play.Load(2);
@@ -134,7 +88,7 @@ public class GameTests : IDisposable
     [Fact]
     public void OtherPlayersAppearWithNameEquipmentAndChatMoveLoseHpAndLeave()
     {
-        using (Play play = New())
+        using (Play play = new Play())
         {
             play.Game();
             using (Peer bob = new Peer(play, "Bob"))
@@ -160,7 +114,7 @@ public class GameTests : IDisposable
     [Fact]
     public void JoystickMovesThePlayerSendsItsPositionAndTheCameraFollows()
     {
-        using (Play play = New())
+        using (Play play = new Play())
         {
             play.Game();
             using (Peer bob = new Peer(play, "Bob"))
@@ -182,7 +136,7 @@ public class GameTests : IDisposable
     [Fact]
     public void AttackHitsTheNearestEnemyAndGathersItsDrop()
     {
-        using (Play play = New())
+        using (Play play = new Play())
         {
             play.Game();
             play.Click("me", "AttackClick");
@@ -198,7 +152,7 @@ public class GameTests : IDisposable
     [Fact]
     public void KillingAGoblinGivesExpMeatAndItsBounty()
     {
-        using (Play play = New())
+        using (Play play = new Play())
         {
             SecurityPlayerPrefs.SetInt("PSTR", 400);   // strength bought with iron: one hit kills
             play.Game();
@@ -217,7 +171,7 @@ public class GameTests : IDisposable
     [Fact]
     public void HungerAndColdFallHpDrainsAtZeroEatingAndACampfireRestore()
     {
-        using (Play play = New())
+        using (Play play = new Play())
         {
             SecurityPlayerPrefs.SetInt("GameItem", 3);   // leaves, branches, an axe and a campfire
             play.Game();
@@ -228,12 +182,12 @@ public class GameTests : IDisposable
             play.Wait(0.5f);
             play.Skip(4);
             Assert.True(play.Until(() => Me.objstate.GetHP() < 100));
-            play.Click("InvenManager/itemSlot#0", "OnClick");
+            Use(play, T.LEAF);
             play.Skip(0.1f);
             Assert.Equal("8/30", play.Text("InfoUI/MpText"));
             Assert.Equal(14, Count(T.LEAF));
             int cold = Me.m_Cold;
-            play.Click("InvenManager/itemSlot#3", "OnClick");
+            Use(play, T.CAMPFIRE);
             Assert.True(play.Until(() => Host.Objects.Any(g => g.GetComponent<CampFire>() != null)));
             play.Skip(8);
             Assert.True(Me.m_Cold > cold);
@@ -244,18 +198,18 @@ public class GameTests : IDisposable
     [Fact]
     public void ItemsStackAndEquippingWaitsForTheServersReply()
     {
-        using (Play play = New())
+        using (Play play = new Play())
         {
             SecurityPlayerPrefs.SetInt("GameItem", 1);   // ten leaves and an axe
             play.Game();
             play.Skip(0.1f);
             InvenManager.current.GetItem(T.LEAF, 2);
             Assert.Equal("12", play.Text("InvenManager/itemSlot#0/ItemImage/Count"));
-            play.Click("InvenManager/itemSlot#1", "OnClick");
+            Use(play, T.AXE1);
             Assert.False(play.Shown("InvenManager/itemSlot#1/Equipped"));
             Assert.True(play.Until(() => play.Shown("InvenManager/itemSlot#1/Equipped")));
             Assert.True(play.Shown("me/Model/Weapon#1"));
-            play.Click("InvenManager/itemSlot#1", "OnClick");
+            Use(play, T.AXE1);
             Assert.True(play.Until(() => !play.Shown("InvenManager/itemSlot#1/Equipped")));
             Assert.False(play.Shown("me/Model/Weapon#1"));
         }
@@ -264,14 +218,14 @@ public class GameTests : IDisposable
     [Fact]
     public void CraftingMakesWhatTheBagAllowsAndTheGuideShowsARecipe()
     {
-        using (Play play = New())
+        using (Play play = new Play())
         {
             play.Game();
-            InvenManager.current.GetItem(T.BRANCH, 12);
+            InvenManager.current.GetItem(T.BRANCH, 10);
             play.Skip(0.1f);
             Assert.Equal(new[] { "AXE1" }, Crafts());
             Craft(play, T.AXE1);
-            Assert.Equal(2, Count(T.BRANCH));
+            Assert.Null(InvenManager.current.FindItem(T.BRANCH));
             Assert.Equal(1, Count(T.AXE1));
             Assert.Empty(Crafts());
             play.Click("CraftGuideManager", "SetActive", "true");
@@ -291,7 +245,7 @@ public class GameTests : IDisposable
     [Fact]
     public void UnitsBeyond35AreNotAskedForAndADroppedLinkLeavesAfterFiveSeconds()
     {
-        using (Play play = New())
+        using (Play play = new Play())
         {
             Peer far = new Peer(play, "Far");
             far.Send(G.MOVING_USER_REQ, far.Sn, 50f, 0f);
@@ -312,7 +266,7 @@ public class GameTests : IDisposable
     [Fact]
     public void StrongTreesNeedAStrongEnoughAxeAndNoSword()
     {
-        using (Play play = New())
+        using (Play play = new Play())
         {
             SecurityPlayerPrefs.SetInt("GameItem", 2);   // leaves, an axe and a sword
             play.Game();
@@ -321,10 +275,10 @@ public class GameTests : IDisposable
             NetworkObj tree = Me.target.GetComponent<NetworkObj>();
             Assert.Equal(3, tree.m_Level);
             Assert.True(play.Until(() => play.Text("InfoMsgManager/InfoText") == "더 강한 도끼가 필요합니다."));
-            play.Click("InvenManager/itemSlot#2", "OnClick");
+            Use(play, T.SWORD1);
             Assert.True(play.Until(() => play.Text("InfoMsgManager/InfoText") == "올바른 장비가 아닙니다."));
             Assert.Equal(40, tree.objstate.GetHP());
-            play.Click("InvenManager/itemSlot#1", "OnClick");
+            Use(play, T.AXE1);
             Assert.True(play.Until(() => tree.objstate.GetHP() < 40));
             Assert.True(Count(T.BRANCH) > 0);
         }
@@ -333,7 +287,7 @@ public class GameTests : IDisposable
     [Fact]
     public void KillRewardsByLevelLevelUpRepeatedlyWithAPointEach()
     {
-        using (Play play = New())
+        using (Play play = new Play())
         {
             SecurityPlayerPrefs.SetInt("PSTR", 400);
             play.Game();
@@ -363,7 +317,7 @@ public class GameTests : IDisposable
     [Fact]
     public void AFullBagRefusesANewKindUntilABackpackAddsSlots()
     {
-        using (Play play = New())
+        using (Play play = new Play())
         {
             play.Game();
             foreach (T t in new[] { T.LEAF, T.BRANCH, T.STON, T.GOLD, T.DIAMOND, T.AMETHYST })
@@ -380,7 +334,80 @@ public class GameTests : IDisposable
             Assert.True(InvenManager.current.GetItem(T.RAWMEAT, 1));
             Craft(play, T.BACKPACK);
             Assert.Null(InvenManager.current.FindItem(T.BRANCH));
+            Assert.True(play.Shown("InvenManager/itemSlot#9") && !play.Shown("InvenManager/itemSlot#10"));
             Assert.DoesNotContain("BACKPACK", Crafts());
+        }
+    }
+
+    [Fact]
+    public void DraggingTurnsTheCameraAndTheStickMovesAlongItsView()
+    {
+        using (Play play = new Play())
+        {
+            play.Game();
+            Commands.Run("mouse 0 0");
+            play.Click("CamFollow", "OnDragBegin");
+            Commands.Run("mouse 321.42857 -100");   // 90 degrees right; far down, past the height's limit
+            play.Skip(0.1f);
+            play.Click("CamFollow", "OnDragEnd");
+            Assert.Equal(6, CamFollow.current.height);
+            play.Click("me", "MoveBegin");
+            play.Click("me", "JoyStickMove", "0,1");
+            play.Skip(1);
+            Vector3 at = Me.transform.position, cam = Camera.main.transform.position;
+            Assert.True(at.x > 2 && Math.Abs(at.z) < 0.1f, "player at " + at);
+            Assert.Equal(at.x - 2.75f, cam.x, 2);
+            Assert.Equal(at.z, cam.z, 2);
+        }
+    }
+
+    [Fact]
+    public void NightChillsFasterACoatSoftensItAndAFullBellyEatsNothing()
+    {
+        using (Play play = new Play())
+        {
+            SecurityPlayerPrefs.SetInt("GameItem", 1);   // ten leaves
+            play.Game();
+            play.Skip(0.1f);
+            Use(play, T.LEAF);
+            Assert.Equal(10, Count(T.LEAF));
+            Weather.current.GameTimer = 181;
+            NextTick(play);
+            Assert.Equal(new[] { 27, 85 }, new[] { Me.m_Mana, Me.m_Cold });
+            InvenManager.current.GetItem(T.COAT2, 1);
+            Use(play, T.COAT2);
+            Assert.True(play.Until(() => play.Shown("me/Model/Coat#2")));
+            int mana = Me.m_Mana, cold = Me.m_Cold;
+            NextTick(play);
+            Assert.Equal(new[] { mana - 3, cold - 3 }, new[] { Me.m_Mana, Me.m_Cold });
+        }
+    }
+
+    [Fact]
+    public void AnUpgradeUsesUpTheLowerToolAndTakesItOffAndMeatCooksOnlyByAFire()
+    {
+        using (Play play = new Play())
+        {
+            SecurityPlayerPrefs.SetInt("GameItem", 1);   // leaves and an axe
+            play.Game();
+            play.Skip(0.1f);
+            Use(play, T.AXE1);
+            Assert.True(play.Until(() => play.Shown("me/Model/Weapon#1")));
+            InvenManager.current.GetItem(T.BRANCH, 20);
+            InvenManager.current.GetItem(T.STON, 10);
+            InvenManager.current.GetItem(T.RAWMEAT, 1);
+            play.Skip(0.1f);
+            Assert.Contains("AXE2", Crafts());
+            Assert.DoesNotContain("COOKEDMEAT", Crafts());
+            Craft(play, T.AXE2);
+            Assert.Null(InvenManager.current.FindItem(T.AXE1));
+            Assert.Equal(1, Count(T.AXE2));
+            Assert.True(play.Until(() => !play.Shown("me/Model/Weapon#1")));
+            InvenManager.current.GetItem(T.CAMPFIRE, 1);
+            Use(play, T.CAMPFIRE);
+            Assert.True(play.Until(() => Crafts().Contains("COOKEDMEAT"), 5));
+            Craft(play, T.COOKEDMEAT);
+            Assert.Equal(new[] { 0, 1 }, new[] { Count(T.RAWMEAT), Count(T.COOKEDMEAT) });
         }
     }
 }

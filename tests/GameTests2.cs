@@ -4,8 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Sockets;
-using System.Threading;
 using FreeNet;
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,71 +12,6 @@ using G = LineCrushGameServer.PROTOCOL;
 
 public class GameTests2
 {
-    /// <summary>Another player: a raw client of game server 0 that joins under a name and keeps what it gets.</summary>
-    sealed class Peer : IDisposable
-    {
-        readonly TcpClient tcp = new TcpClient();
-        readonly List<byte[]> got = new List<byte[]>();
-        public readonly int Sn;
-
-        public Peer(Play play, string name)
-        {
-            string addr = File.ReadAllLines(Environment.GetEnvironmentVariable("NETWORK_CFG")).First(l => l.StartsWith("game0=")).Substring(6);
-            tcp.Connect("127.0.0.1", int.Parse(addr.Split(':')[1]));
-            new Thread(Read) { IsBackground = true }.Start();
-            Send(G.ROOM_CONNECT_REQ, 0);
-            Assert.True(play.Until(() => Got(G.ROOM_CONNECT_OK) != null));
-            Sn = Got(G.ROOM_CONNECT_OK).pop_int32();
-            Send(G.ID_CHANGE_REQ, name, 1);
-        }
-
-        void Read()
-        {
-            try
-            {
-                Stream s = tcp.GetStream();
-                while (true)
-                {
-                    byte[] head = Read(s, 2);
-                    byte[] body = Read(s, BitConverter.ToUInt16(head, 0));
-                    lock (got) got.Add(body);
-                }
-            }
-            catch (Exception) { }
-        }
-
-        static byte[] Read(Stream s, int n)
-        {
-            byte[] b = new byte[n];
-            for (int at = 0, k; at < n; at += k)
-                if ((k = s.Read(b, at, n - at)) <= 0)
-                    throw new IOException();
-            return b;
-        }
-
-        public void Send(G id, params object[] fields)
-        {
-            byte[] b = StandIn.Pk(id, fields).to_bytes();
-            tcp.GetStream().Write(b, 0, b.Length);
-        }
-
-        /// <summary>The last packet of that id received, read past its id; null if none.</summary>
-        public CPacket Got(G id)
-        {
-            lock (got)
-            {
-                byte[] body = got.LastOrDefault(b => BitConverter.ToInt16(b, 0) == (short)id);
-                if (body == null)
-                    return null;
-                CPacket p = CPacket.from_body(body);
-                p.pop_protocol_id();
-                return p;
-            }
-        }
-
-        public void Dispose() { tcp.Close(); }
-    }
-
     /// <summary>Hands CMainTitle a packet as if the game server had sent it.</summary>
     static void Recv(G id, params object[] fields)
     {
@@ -136,8 +69,8 @@ public class GameTests2
             using (Peer bob = new Peer(play, "Bob"))
             {
                 bob.Send(G.USERINFO_REQ, Me.GetSN());
-                Assert.True(play.Until(() => bob.Got(G.USERINFO_REQ) != null));
-                CPacket info = bob.Got(G.USERINFO_REQ);
+                Assert.True(play.Until(() => bob.Last(G.USERINFO_REQ) != null));
+                CPacket info = bob.Last(G.USERINFO_REQ);
                 for (int i = 0; i < 4; i++)
                     info.pop_int32();
                 info.pop_float();
@@ -161,8 +94,8 @@ public class GameTests2
                 Assert.True(play.Shown("me/HpBar/MsgText"));
                 Assert.Equal("hello", play.Text("me/HpBar/MsgText"));
                 Assert.Equal("", input.text);
-                Assert.True(play.Until(() => bob.Got(G.CHAT_MSG_REQ) != null));
-                CPacket chat = bob.Got(G.CHAT_MSG_REQ);
+                Assert.True(play.Until(() => bob.Last(G.CHAT_MSG_REQ) != null));
+                CPacket chat = bob.Last(G.CHAT_MSG_REQ);
                 Assert.Equal(Me.GetSN(), chat.pop_int32());
                 Assert.Equal("hello", chat.pop_string());
                 play.Skip(7.1f);

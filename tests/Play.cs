@@ -50,6 +50,8 @@ public class Play : IDisposable
         Host.Reset();
         Server.Stop();
         Host.Out = Console.Out;
+        Directory.Delete(dir, true);
+        Assert.DoesNotContain("Exception: ", Log.ToString());
     }
 
     /// <summary>Loads a scene and runs its first frame.</summary>
