@@ -18,8 +18,7 @@ public class Peer : IDisposable
 
     public Peer(Play play, string name, int level = 1)
     {
-        string game0 = File.ReadAllLines(Environment.GetEnvironmentVariable("NETWORK_CFG")).First(l => l.StartsWith("game0="));
-        tcp.Connect("127.0.0.1", int.Parse(game0.Split(':')[1]));
+        tcp.Connect("127.0.0.1", play.GamePort);
         new Thread(Read) { IsBackground = true }.Start();
         Send(G.ROOM_CONNECT_REQ, 0);
         Send(G.ID_CHANGE_REQ, name, level);

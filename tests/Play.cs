@@ -15,6 +15,8 @@ using Xunit;
 public class Play : IDisposable
 {
     public readonly StandIn Server;
+    /// <summary>The port of the first game server (game0).</summary>
+    public readonly int GamePort;
     public readonly StringWriter Log = new StringWriter();
     readonly string dir = Directory.CreateTempSubdirectory("game-test").FullName;
 
@@ -26,9 +28,10 @@ public class Play : IDisposable
             free[i] = new TcpListener(IPAddress.Loopback, 0);
             free[i].Start();
         }
+        GamePort = Port(free[1]);
         string cfg = Path.Combine(dir, "network.cfg");
         File.WriteAllText(cfg, string.Format("rank=127.0.0.1:{0}\ngame0=127.0.0.1:{1}\ngame1=127.0.0.1:{2}\n",
-            Port(free[0]), Port(free[1]), Port(free[2])));
+            Port(free[0]), GamePort, Port(free[2])));
         foreach (TcpListener l in free)
             l.Stop();
         Environment.SetEnvironmentVariable("NETWORK_CFG", cfg);
