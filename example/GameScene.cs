@@ -103,7 +103,7 @@ public static partial class Scenes
         pool.amountToBuffer = new[] { 10, 3, 3, 3, 3 };
 
         NPCManager npcs = Add<NPCManager>("NPCManager");
-        npcs.NpcPos = Arr(11, i => At(Obj("NpcPos", npcs.gameObject), 4 * i - 20, 10).transform);
+        npcs.NpcPos = Arr(11, i => At(Obj("NpcPos", npcs.gameObject), 6 * i - 36, 10).transform);
         npcs.NpcPrefabs = Arr(11, i => Prefab("NPC" + i, p => Add<MeshRenderer>(p)));
 
         InfoUI ui = Add<InfoUI>("InfoUI");

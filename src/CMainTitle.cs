@@ -521,9 +521,10 @@ public class CMainTitle : MonoBehaviour
                     NetworkObj TargetObj = BattleManager.current.FindUser(sn);
                     if (TargetObj != null)
                     {
-                        // The comparison must come before SetHP: a drop (80 to 60) calls
-                        // DamageApply(2), while an equal or higher value (60 to 60) calls
-                        // DamageApply(3).
+                        // SetHP only queues the new HP, which DamageApply shows; GetHP still reads
+                        // the HP shown before, so a drop (80 to 60) calls DamageApply(2), while an
+                        // equal or higher value (60 to 60) calls DamageApply(3).
+                        TargetObj.objstate.SetHP(hp);
                         if (TargetObj.objstate.GetHP() > hp)
                         {
                             TargetObj.objstate.DamageApply(2);
@@ -532,7 +533,6 @@ public class CMainTitle : MonoBehaviour
                         {
                             TargetObj.objstate.DamageApply(3);
                         }
-                        TargetObj.objstate.SetHP(hp);
                     }
                 }
                 break;
@@ -561,6 +561,7 @@ public class CMainTitle : MonoBehaviour
                         NetworkObj TargetObj = BattleManager.current.FindUser(sn);
                         if (TargetObj != null)
                         {
+                            TargetObj.objstate.SetHP(hp);
                             if (TargetObj.objstate.GetHP() > hp)
                             {
                                 TargetObj.objstate.DamageApply(2);
@@ -569,8 +570,6 @@ public class CMainTitle : MonoBehaviour
                             {
                                 TargetObj.objstate.DamageApply(3);
                             }
-
-                            TargetObj.objstate.SetHP(hp);
                         }
                     }
                 }
@@ -807,6 +806,8 @@ public class CMainTitle : MonoBehaviour
                     short total = msg.pop_int16();
                     int point = msg.pop_int32();
                     RankManager.current.MyRank(rank, total, point);
+                    if (mapPrinter.current != null)
+                        mapPrinter.current.MySpot(rank - 1);
                 }
                 break;
 

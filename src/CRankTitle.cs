@@ -335,7 +335,7 @@ public class CRankTitle : MonoBehaviour
                     TR = msg.pop_int32();
                     if (myRank <= 10)
                     {
-                        RankLobbyWin.NearSetOther(i + 1, ID, LV, Iron, Gold, TR, 10-i);
+                        RankLobbyWin.NearSetOther(i + 1, ID, LV, Iron, Gold, TR, RankCnt-i);
                     }
                     else
                     {

@@ -283,6 +283,7 @@ public class CraftSlot : MonoBehaviour
                         case itemSlot.ITEMTYPE.HELMET4:
                             ston.changeCount(-40);
                             gold.changeCount(-20);
+                            diamond.changeCount(-5);
 
                             orc.changeCount(-5);
                             ogre.changeCount(-10);
@@ -296,6 +297,7 @@ public class CraftSlot : MonoBehaviour
                         case itemSlot.ITEMTYPE.HELMET5:
                             gold.changeCount(-30);
                             diamond.changeCount(-10);
+                            amethyst.changeCount(-5);
 
                             orc.changeCount(-10);
                             ogre.changeCount(-15);

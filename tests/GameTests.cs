@@ -101,7 +101,7 @@ public class GameTests
                 bob.Send(G.MOVING_USER_REQ, bob.Sn, 6f, 0f);
                 bob.Send(G.HPUP_REQ_REQ, -1);
                 bob.Send(G.HPUP_REQ_REQ, -1);
-                Assert.True(play.Until(() => Unit(bob.Sn).transform.position.x > 5.5f && Unit(bob.Sn).objstate.GetHP() < 100));
+                Assert.True(play.Until(() => Unit(bob.Sn).transform.position.x > 5.5f && Unit(bob.Sn).objstate.GetHP() == 90));
                 Assert.True(play.Shown(u + "/Model/Weapon#3"));
                 Assert.True(play.Shown(u + "/HpBar/MsgText"));
                 Assert.Equal("hello", play.Text(u + "/HpBar/MsgText"));
@@ -143,8 +143,9 @@ public class GameTests
             NetworkObj bush = Me.target.GetComponent<NetworkObj>();
             Assert.Equal(5f, Me.TargetDistance, 3);
             Assert.Equal("Bush", bush.objstate.UnitName);
-            Assert.True(play.Until(() => Count(T.LEAF) > 0));
-            Assert.True(bush.objstate.GetHP() < 20);
+            int sn = bush.GetSN();
+            Assert.True(play.Until(() => Unit(sn) == null));
+            Assert.Equal(3, Count(T.LEAF));
             Assert.Equal("나무를 패서 도끼를 만들어.", play.Text("TipListManager/TipText"));
         }
     }
@@ -228,6 +229,16 @@ public class GameTests
             Assert.Null(InvenManager.current.FindItem(T.BRANCH));
             Assert.Equal(1, Count(T.AXE1));
             Assert.Empty(Crafts());
+            InvenManager.current.BackpackActive();
+            InvenManager.current.BackpackActive();
+            foreach (var kv in new Dictionary<T, int> { { T.HELMET3, 1 }, { T.STON, 40 }, { T.GOLD, 50 }, { T.ORC, 15 }, { T.OGRE, 25 }, { T.DIAMOND, 15 }, { T.AMETHYST, 5 } })
+                InvenManager.current.GetItem(kv.Key, kv.Value);
+            play.Skip(0.1f);
+            Craft(play, T.HELMET4);
+            Assert.Equal(10, Count(T.DIAMOND));
+            Craft(play, T.HELMET5);
+            Assert.Equal(0, Count(T.AMETHYST) + Count(T.DIAMOND));
+            Assert.Equal(1, Count(T.HELMET5));
             play.Click("CraftGuideManager", "SetActive", "true");
             play.Click("CraftGuideManager", "OnClick", "8");
             play.Click("CraftGuideManager", "OnClick", "9");
@@ -264,23 +275,23 @@ public class GameTests
     }
 
     [Fact]
-    public void StrongTreesNeedAStrongEnoughAxeAndNoSword()
+    public void TheRockNeedsAnAxeAndNoSword()
     {
         using (Play play = new Play())
         {
             SecurityPlayerPrefs.SetInt("GameItem", 2);   // leaves, an axe and a sword
             play.Game();
-            Me.transform.position = new Vector3(7, 0, 7);   // beside the level 3 tree at (8, 8)
+            Me.transform.position = new Vector3(11, 0, 0);   // beside the level 3 rock at (12, 0)
             play.Click("me", "AttackClick");
-            NetworkObj tree = Me.target.GetComponent<NetworkObj>();
-            Assert.Equal(3, tree.m_Level);
+            NetworkObj rock = Me.target.GetComponent<NetworkObj>();
+            Assert.Equal("Rock", rock.objstate.UnitName);
             Assert.True(play.Until(() => play.Text("InfoMsgManager/InfoText") == "더 강한 도끼가 필요합니다."));
             Use(play, T.SWORD1);
             Assert.True(play.Until(() => play.Text("InfoMsgManager/InfoText") == "올바른 장비가 아닙니다."));
-            Assert.Equal(40, tree.objstate.GetHP());
+            Assert.Equal(40, rock.objstate.GetHP());
             Use(play, T.AXE1);
-            Assert.True(play.Until(() => tree.objstate.GetHP() < 40));
-            Assert.True(Count(T.BRANCH) > 0);
+            Assert.True(play.Until(() => rock.objstate.GetHP() < 40));
+            Assert.True(Count(T.STON) > 0);
         }
     }
 

@@ -38,6 +38,7 @@ public class GameTests2
             play.Skip(2.6f);
             play.Click("me", "MoveEnd");
             play.Skip(4);
+            Assert.True(Vector3.Distance(Commands.Find("NPCManager/NpcPos#6").transform.position, Me.transform.position) < 1);
             Assert.True(play.Shown("NPCManager/NpcPos#6/NPC6"));
             Assert.True(play.Shown("QuestManager/QuestBtn"));
             play.Click("QuestManager", "OnTextActive");
@@ -75,7 +76,8 @@ public class GameTests2
                     info.pop_int32();
                 info.pop_float();
                 info.pop_float();
-                Assert.Equal(250, info.pop_int32());
+                Assert.Equal(240, info.pop_int32());
+                Assert.Equal(240, info.pop_int32());
             }
         }
     }
@@ -117,7 +119,7 @@ public class GameTests2
                 Assert.StartsWith("#1. Alice ", play.Text("RankManager/RankList/RankRow#0"));
                 Assert.StartsWith("#2. Bob ", play.Text("RankManager/RankList/RankRow#1"));
                 Assert.StartsWith("#1/2  내 점수 ", play.Text("RankManager/MyRank"));
-                Assert.True(play.Shown("mapPrinter/Map/EnemyMark#0") && play.Shown("mapPrinter/Map/EnemyMark#1"));
+                Assert.True(!play.Shown("mapPrinter/Map/EnemyMark#0") && play.Shown("mapPrinter/Map/EnemyMark#1"));
                 Assert.Equal(new Vector3(-200, -200, 0), Commands.Find("mapPrinter/Map/EnemyMark#0").transform.localPosition);
                 Assert.Equal(new Vector3(-199, -200, 0), Commands.Find("mapPrinter/Map/EnemyMark#1").transform.localPosition);
                 for (int i = 0; i < 4; i++)
@@ -131,13 +133,10 @@ public class GameTests2
     [Fact]
     public void NightFallsByTheServersClock()
     {
-        using (Play play = InLobby("Alice", "--time", "179"))
+        using (Play play = InLobby("Alice", "--time", "200"))
         {
             play.Game();
-            play.Skip(29);
-            Assert.True(Weather.current.IsSunMoon);
-            play.Skip(1.5f);
-            Assert.True(play.Until(() => !Weather.current.IsSunMoon, 5));
+            Assert.True(play.Until(() => !Weather.current.IsSunMoon, 0.5f));
             Assert.Equal("밤이 시작되었습니다.\n모닥불을 피워주세요.", play.Text("InfoMsgManager/InfoText"));
             Assert.Equal(new Color(0, 0, 0.48f), Weather.current.SunLight.color);
         }

@@ -83,13 +83,14 @@ public class LobbyTests
             int bob = Pref("SN");
             Set("Rating Kills", 40, 2);
             Reenter(play);
-            Set("SN LV EXP", 0, 2, 3);
+            Assert.True(play.Until(() => play.Text("LobbyStatePrint/RankText") == "랭킹 1위", 5));
+            Set("SN LV EXP MyRank", 0, 2, 3, 5);
             SecurityPlayerPrefs.SetString("ID", "Alice");
             play.Load(1);
             Assert.True(play.Until(() => Pref("SN") != 0));
             Assert.NotEqual(bob, Pref("SN"));
-            play.Until(() => play.Text("LobbyStatePrint/RankText") != "랭킹 미등록", 5);
-            Assert.Equal("랭킹 2위", play.Text("LobbyStatePrint/RankText"));
+            Assert.True(play.Until(() => Pref("MyRank") == 0, 5));
+            Assert.Equal("랭킹 미등록", play.Text("LobbyStatePrint/RankText"));
             Assert.Equal("LV.2", play.Text("LobbyStatePrint/LevelText"));
             Assert.Equal("EXP 20.00%", play.Text("LobbyStatePrint/ExpText"));
             Assert.Equal("Alice", play.Text("LobbyStatePrint/IDText"));
@@ -112,7 +113,7 @@ public class LobbyTests
             Assert.Equal("<color=yellow>" + line + "</color>", play.Text("LobbyRankWindow/RankList/RankRow#0"));
             Assert.Equal(line, play.Text("LobbyRankWindow/RankList/RankRow#1"));
             Assert.Equal("<color=yellow>" + line + "</color>", play.Text("LobbyRankWindow/NearRankList/RankRow#0"));
-            Assert.Contains(" Alice LV.1 Iron 30", play.Text("LobbyRankWindow/NearRankList/RankRow#1"));
+            Assert.Equal(line, play.Text("LobbyRankWindow/NearRankList/RankRow#1"));
 
             GameObject row = Commands.Find("LobbyRankWindow/RankList/RankRow#0");
             play.Click("CRankTitle", "SEND_RANK_LIST_REQ");
@@ -131,6 +132,10 @@ public class LobbyTests
         using (Play play = new Play())
         {
             play.Lobby();
+            play.Click("CRankTitle", "SEND_REWARD_REQ");
+            Assert.True(Said(play, "There is no reward to receive."));
+            Set("Rating Kills", 30, 1);
+            Reenter(play);
             play.Click("CRankTitle", "SEND_REWARD_REQ");
             Assert.True(Said(play, "RANK : 1\nEXP +200\nGold +100"));
             Assert.Equal("100", play.Text("LobbyManager/GoldText"));

@@ -268,7 +268,7 @@ public class StandIn
                 }
                 break;
             case R.MY_RANK_REQ:
-                link.Send(Pk(id, place < 0 ? standing.Count : place));
+                link.Send(Pk(id, place));
                 break;
             case R.RANK_LIST_REQ:
             case R.RANK_NEAR_LIST_REQ:
@@ -296,12 +296,13 @@ public class StandIn
                 break;
             case R.REWARD_REQ:
                 {
-                    if (!rewarded.Add(sn))
+                    // No result, no reward; a reward is given once.
+                    if (me == null || !rewarded.Add(sn))
                     {
                         link.Send(Pk(id, (byte)0));
                         break;
                     }
-                    int rank = (place < 0 ? standing.Count : place) + 1;
+                    int rank = place + 1;
                     int gold = Math.Max(10, 110 - 10 * rank);
                     link.Send(Pk(id, (byte)1, rank, gold * 2, gold));
                 }

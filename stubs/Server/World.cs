@@ -16,6 +16,7 @@ public class Unit
     public byte[] Equip = new byte[5];
     public int[] State = new int[6];
     public double Joined, Died = -1;
+    public bool HpSet;
 }
 
 public class World
@@ -26,8 +27,8 @@ public class World
     static readonly int[,] Start =
     {
         { 2, 0, 1, 3, 4 }, { 2, 0, 1, -4, 3 }, { 2, 1, 1, 5, -3 }, { 2, 1, 2, -6, -5 },
-        { 2, 1, 3, 8, 8 }, { 2, 1, 4, -9, 9 }, { 2, 2, 2, 12, 0 }, { 2, 3, 3, -12, -2 },
-        { 2, 4, 4, 0, 14 }, { 2, 5, 5, 0, -16 },
+        { 2, 1, 3, 8, 8 }, { 2, 1, 4, -9, 9 }, { 2, 2, 3, 12, 0 }, { 2, 3, 4, -12, -2 },
+        { 2, 4, 5, 0, 14 }, { 2, 5, 6, 0, -16 },
         { 0, 0, 1, 14, 6 }, { 0, 0, 1, -14, 8 }, { 0, 1, 2, 18, -8 }, { 0, 2, 3, -18, -12 },
         { 0, 3, 4, 22, 18 }, { 0, 4, 5, -24, 22 }, { 0, 5, 6, 30, -25 },
     };
@@ -125,6 +126,7 @@ public class World
             players.Add(me);
             server.Say(where + ": join sn " + me.Sn);
             link.Send(StandIn.Pk(G.ROOM_CONNECT_OK, me.Sn));
+            link.Send(StandIn.Pk(G.GAMETIME_REQ, server.Clock()));
             ToAll(StandIn.Pk(G.ROOM_CONNECT_OTHER, me.Sn, me.Lv, me.MaxHp, me.X, me.Z), me);
             SendNear(me);
             return;
@@ -144,7 +146,12 @@ public class World
                 {
                     for (int i = 0; i < 6; i++)
                         me.State[i] = msg.pop_int32();
-                    // Health (the fourth value) raises the maximum HP; the gain is healed too.
+                    // Health (the fourth value) sets the maximum HP by the stats sent at join; the
+                    // client learns it only when it makes the unit, so a later change counts from
+                    // the next game.
+                    if (me.HpSet)
+                        break;
+                    me.HpSet = true;
                     int max = 100 + 10 * me.State[3];
                     me.Hp = Math.Max(alive ? 1 : 0, Math.Min(max, me.Hp + max - me.MaxHp));
                     me.MaxHp = max;
