@@ -152,9 +152,7 @@ public class World
                     if (me.HpSet)
                         break;
                     me.HpSet = true;
-                    int max = 100 + 10 * me.State[3];
-                    me.Hp = Math.Max(alive ? 1 : 0, Math.Min(max, me.Hp + max - me.MaxHp));
-                    me.MaxHp = max;
+                    me.Hp = me.MaxHp = 100 + 10 * me.State[3];
                 }
                 break;
             case G.LEVEL_UP_REQ:
