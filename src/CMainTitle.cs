@@ -68,7 +68,8 @@ public class CMainTitle : MonoBehaviour
 
     void OnEnable()
     {
-        this.network_manager = gameObject.AddComponent<CNetworkManager>();
+        if (this.network_manager == null)
+            this.network_manager = gameObject.AddComponent<CNetworkManager>();
 
         // State is reset before enter, which sets CONNECTED again when it has to open a new
         // connection.

@@ -52,7 +52,8 @@ public class CRankTitle : MonoBehaviour
     }
     private void OnEnable()
     {
-        network_manager = gameObject.AddComponent<CNetworkManager>();
+        if (network_manager == null)
+            network_manager = gameObject.AddComponent<CNetworkManager>();
         user_state = USER_STATE.NOT_CONNECTED;
         OnServerEnter();
     }

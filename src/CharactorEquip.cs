@@ -35,7 +35,7 @@ public class CharactorEquip : MonoBehaviour
         if (IsMine)
         {
             //UI연결
-            if (EquipSN[type] != 0)
+            if (type != 4 && EquipSN[type] != 0)
             {
                 itemSlot tempitem = InvenManager.current.FindItem((itemSlot.ITEMTYPE)GetEquipItemIndex(type, EquipSN[type]));
 

@@ -144,6 +144,10 @@ public class CraftManager : MonoBehaviour
         {
             CreateItem(itemSlot.ITEMTYPE.AXE4);
         }
+        else if (gold >= 60 && diamond >= 40 && amethyst >= 30 && InvenManager.current.FindItem(itemSlot.ITEMTYPE.AXE4) != null)
+        {
+            CreateItem(itemSlot.ITEMTYPE.AXE5);
+        }
 
 
 

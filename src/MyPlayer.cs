@@ -252,11 +252,6 @@ public class MyPlayer : NetworkObj
     {
         if (target != null)
         {
-            if (Index == 2)
-            {
-                SetMana(-5);
-                CPacketSender.ANIMSEND_REQ_SEND(Index);
-            }
             NetworkObj networkobj = target.GetComponent<NetworkObj>();
 
             if (networkobj  == null)
@@ -281,6 +276,8 @@ public class MyPlayer : NetworkObj
             }
             if (Index == 2)
             {
+                SetMana(-5);
+                CPacketSender.ANIMSEND_REQ_SEND(Index);
                 CPacketSender.SETHP_SKILL_REQ_SEND(networkobj.GetSN());
             }
             else

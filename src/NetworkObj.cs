@@ -73,14 +73,18 @@ public class NetworkObj : MonoBehaviour
         return m_targetSn;
     }
     /// <summary>
-    /// Passing -1 only records the SN; the current target Transform is left as is. The coroutine is
-    /// started by name, so renaming findLoop breaks it.
+    /// Passing -1 only records the SN; the current target Transform is left as is. Any other SN
+    /// drops the current target so findLoop looks the new one up. The coroutine is started by
+    /// name, so renaming findLoop breaks it.
     /// </summary>
     public void SetTargetsn(int sn)
     {
         m_targetSn = sn;
         if(m_targetSn != -1)
+        {
+            target = null;
             StartCoroutine("findLoop");
+        }
     }
     public int GetSN()
     {

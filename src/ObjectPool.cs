@@ -20,6 +20,7 @@ public class ObjectPool : MonoBehaviour {
         else
         {
             Destroy(gameObject);
+            return;
         }
 
         containerObject = new GameObject("ObjectPool");

@@ -94,6 +94,10 @@ public class Playermovement : MonoBehaviour {
         {
             Move();
         }
+        else
+        {
+            MoveFollow();
+        }
 
         if (Input.GetKeyDown(KeyCode.Space))
         {

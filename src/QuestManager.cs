@@ -16,6 +16,7 @@ public class QuestManager : MonoBehaviour {
     public GameObject Btn;
 
     int selectindex = -1; 
+    int rewardindex = -1;
 
 	void Update () {
 	
@@ -23,7 +24,7 @@ public class QuestManager : MonoBehaviour {
 
     void ActiveReward()
     {
-        rewardWin.ActiveReward(selectindex);
+        rewardWin.ActiveReward(rewardindex);
     }
 
     public void ProphyRewardComplate(int Index)
@@ -139,6 +140,7 @@ public class QuestManager : MonoBehaviour {
         if(questClear)
         {
             TrophyManager.current.SetData(selectindex);
+            rewardindex = selectindex;
             Invoke("ActiveReward",1.5f);
         }
 

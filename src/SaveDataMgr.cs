@@ -320,10 +320,13 @@ public class SaveDataMgr : MonoBehaviour {
     public void StatecClear()
     {
         SecurityPlayerPrefs.SetInt("EXP", 0);
+        m_Exp = 0;
         int Level = SecurityPlayerPrefs.GetInt("LV", 1);
         if (Level > 1)
         {
             Level = Mathf.RoundToInt(Level * 0.6f);
+            m_Level = Level;
+            m_Point = Level - 1;
 
             SecurityPlayerPrefs.SetInt("LV", Level);
             SecurityPlayerPrefs.SetInt("STR", 1);
@@ -360,6 +363,9 @@ public class SaveDataMgr : MonoBehaviour {
         SecurityPlayerPrefs.SetInt("PLUK", 0);
         SecurityPlayerPrefs.SetInt("EXP", 0);
         SecurityPlayerPrefs.Save();
+        m_Level = 1;
+        m_Exp = 0;
+        m_Point = 0;
     }
 	
 	public int GetState(StateID ID)

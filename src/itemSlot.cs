@@ -477,16 +477,15 @@ public class itemSlot : MonoBehaviour
     public void changeCount(int count)
     {
         m_itemcont += count;
+        if(m_itemcont > 9999)
+        {
+            m_itemcont = 9999;
+        }
         m_ItemText.text = m_itemcont.ToString();
 
         if(m_itemcont <= 0)
         {
             Clear();
-        }
-
-        if(m_itemcont > 9999)
-        {
-            m_itemcont = 9999;
         }
     }
 }

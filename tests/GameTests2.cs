@@ -47,6 +47,9 @@ public class GameTests2
             Assert.Equal("얼어 죽을 뻔 했는데 다행이야!", play.Text("QuestManager/QuestResult/ResultText"));
             Assert.Null(InvenManager.current.FindItem(itemSlot.ITEMTYPE.CAMPFIRE));
             Assert.True(TrophyManager.current.CheckData(6));
+            // Gone from the NPC before the reward shows: NPCManager's loop clears the selection.
+            Me.transform.position += new Vector3(0, 0, -20);
+            play.Click("QuestManager", "DisActive");
             play.Skip(1.6f);
             Assert.True(play.Shown("RewardWindow"));
             Assert.Equal("포탈 지도", play.Text("RewardWindow/ItemName"));

@@ -38,6 +38,10 @@ public class LobbyTests
             play.Wait(0.1f);
             Assert.Equal(3, Scenes.Current);
             Assert.True(play.Shown("KeyTuto"));
+            Input.PressKey(KeyCode.Space);
+            play.Skip(2);
+            Assert.True(Vector3.Distance(Commands.Find("Goblin").transform.position, Commands.Find("Playermovement").transform.position) < 1.5f);
+            Assert.True(Commands.Find("Playermovement").GetComponent<Animator>().GetBool("Atk"));
             play.Click("TutoriQuest", "ActiveWindow");
             Assert.Equal("You woke up on a strange island.", play.Text("TutoriQuest/TalkWindow/TalkText"));
             play.Click("TutoriQuest", "OnClick");
