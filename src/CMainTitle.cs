@@ -309,7 +309,6 @@ public class CMainTitle : MonoBehaviour
                     // m_MySN, and requesting info for that serial spawns the player through the
                     // USERINFO_REQ case.
                     CPacketSender.ID_CHANGE_REQ_SEND(SaveDataMgr.current.GetName(), SaveDataMgr.current.GetLevel());
-                    Vector3 playerPosition = new Vector3(0, 0, 0);
                     BattleManager.current.m_MySN = msg.pop_int32();
                     SaveDataMgr.current.SendState();
                     CPacketSender.USERINFO_REQ_SEND(BattleManager.current.m_MySN);

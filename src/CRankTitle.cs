@@ -78,7 +78,7 @@ public class CRankTitle : MonoBehaviour
     public void enter()
     {
         StopCoroutine("after_connected");
-        network_manager.message_receiver = (CRankTitle)this;
+        network_manager.message_receiver = this;
         if (!network_manager.is_connected())
         {
             user_state = USER_STATE.CONNECTED;

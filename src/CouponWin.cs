@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 
-public partial class CouponWin : MonoBehaviour {
+public class CouponWin : MonoBehaviour {
 
     public InputField inputf;
 

@@ -62,7 +62,7 @@ public class ObjectPool : MonoBehaviour {
         }
         else if (canGrow)
         {
-            GameObject temp = Instantiate(prefabs[Index]) as GameObject;
+            GameObject temp = Instantiate(prefabs[Index]);
             temp.name = prefabs[Index].name;
             return temp;
         }
@@ -89,7 +89,7 @@ public class ObjectPool : MonoBehaviour {
                 }
                 else if (canGrow)
                 {
-                    GameObject temp = Instantiate(prefabs[i]) as GameObject;
+                    GameObject temp = Instantiate(prefabs[i]);
                     temp.name = prefabs[i].name;
                     return temp;
                 }

@@ -54,7 +54,7 @@ public class RankManager : MonoBehaviour
 
     public  void    AddRank(int Rank, string name, int point)
     {
-        GameObject instanceMessage = GameObject.Instantiate(RankPrefab) as GameObject;
+        GameObject instanceMessage = GameObject.Instantiate(RankPrefab);
         instanceMessage.transform.SetParent(ContantList);
         instanceMessage.transform.localScale = Vector3.one;
 
