@@ -16,14 +16,14 @@ public class AnimAttack : StateMachineBehaviour {
     override public void  OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
 
-        NetworkObj objectstate = animator.transform.GetComponent<NetworkObj>();
+        NetworkObj networkobj = animator.transform.GetComponent<NetworkObj>();
 
-        if (objectstate != null)
+        if (networkobj != null)
         {
             // The index must be read before the reset below clears it. A value of 2 selects the
             // skill hit in aniAttack.
             byte Index = (byte)animator.GetInteger("AnimState") ; 
-            objectstate.aniAttack(Delay,Index);
+            networkobj.aniAttack(Delay,Index);
         }
         animator.SetInteger("AnimState", 0);
 	}

@@ -130,7 +130,7 @@ public class BuyStateManager : MonoBehaviour {
         State[2] = SecurityPlayerPrefs.GetInt("PMAN", 0);
         State[3] = SecurityPlayerPrefs.GetInt("PLUK", 0);
 
-        int HaveSkin = SecurityPlayerPrefs.GetInt("Iron",0);
+        int HaveIron = SecurityPlayerPrefs.GetInt("Iron",0);
 
         int DataPrice = 0;
         for (int i=0;i<4;i++)
@@ -150,7 +150,7 @@ public class BuyStateManager : MonoBehaviour {
             DataPrice = UpgradePrice(State[i]);
             PriceText[i].text = DataPrice.ToString();
 
-            if(HaveSkin>= DataPrice)
+            if(HaveIron>= DataPrice)
             {
                 UpBtn[i].SetActive(true);
             }else
@@ -179,12 +179,12 @@ public class BuyStateManager : MonoBehaviour {
 
     public void OnClickUp(int index)
     {
-        int HaveSkin = SecurityPlayerPrefs.GetInt("Iron", 0);
+        int HaveIron = SecurityPlayerPrefs.GetInt("Iron", 0);
         int State = SecurityPlayerPrefs.GetInt(IndexToString(index), 0);
         int DataPrice = UpgradePrice(State);
-        if (HaveSkin >= DataPrice)
+        if (HaveIron >= DataPrice)
         {
-            SecurityPlayerPrefs.SetInt("Iron", HaveSkin - DataPrice);
+            SecurityPlayerPrefs.SetInt("Iron", HaveIron - DataPrice);
             SecurityPlayerPrefs.SetInt(IndexToString(index), State + 1);
             SecurityPlayerPrefs.Save();
             RefreshMenu();

@@ -10,12 +10,12 @@ public class SkinBuybtn : MonoBehaviour {
 
     public void OnBuy()
     {
-        int HaveSkin = SecurityPlayerPrefs.GetInt("Iron",0);
+        int HaveIron = SecurityPlayerPrefs.GetInt("Iron",0);
         int price = indexToPrice(selectIndex);
-        if(price<=HaveSkin)
+        if(price<=HaveIron)
         {
-            HaveSkin -= price;
-            SecurityPlayerPrefs.SetInt("Iron", HaveSkin);
+            HaveIron -= price;
+            SecurityPlayerPrefs.SetInt("Iron", HaveIron);
             SecurityPlayerPrefs.Save();
 
             skinmanager.OnSelect();
