@@ -52,7 +52,7 @@ public class GameTests
         play.Skip(0.1f);
     }
 
-    // ---- one test a job ----
+    // ---- what a player does ----
 
     [Fact]
     public void GameConnectJoinsTheRoomAndMakesTheOwnPlayer()

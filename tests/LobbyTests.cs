@@ -1,4 +1,4 @@
-// Jobs 1 to 15 of the tests issue: the title, the tutorial and the lobby, then the rules they rest on.
+// The title, the tutorial and the lobby, then the rules they rest on.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,5 @@
-// Jobs 24 to 32 of issue 6 (quests, stats, chat, in-game ranks, day and night, tips, quit, connection
-// loss, death), then the rules and error paths they rest on.
+// The game scene around the player: quests, stats, chat, in-game ranks, day and night, tips, quit,
+// connection loss and death, then the rules and error paths they rest on.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,7 +10,7 @@ using UnityEngine.UI;
 using Xunit;
 using G = LineCrushGameServer.PROTOCOL;
 
-public class GameTests2
+public class GameWorldTests
 {
     /// <summary>Hands CMainTitle a packet as if the game server had sent it.</summary>
     static void Recv(G id, params object[] fields)
